@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameData.Domains;
-using GameData.Utilities;
 using System.Reflection;
 using System.Reflection.Emit;
 using HarmonyLib;
 using TaiwuModdingLib.Core.Plugin;
 using GameData.Domains.Character;
-using GameData.Domains.Character.Relation;
 namespace CallaTra
 {
     //modconfig,前面的ID和你的文件夹名字要匹配
