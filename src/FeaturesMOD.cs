@@ -39,37 +39,37 @@ namespace CallaTra
             DomainManager.Mod.GetSetting(ModIdStr, "onlyGood", ref onlyGoodFeature_);
             DomainManager.Mod.GetSetting(ModIdStr, "num", ref featureNum_);
             //由于展示在游戏内的按钮不能直接改成自定义类型，于是只能绕一下
-            bool v1 = false;
-            bool v2 = false;
-            bool v3 = false;
-            bool v4 = false;
-            bool v5 = false;
-            DomainManager.Mod.GetSetting(ModIdStr, "qiCai", ref v1);
-            DomainManager.Mod.GetSetting(ModIdStr, "taiHe", ref v2);
-            DomainManager.Mod.GetSetting(ModIdStr, "gaoShi", ref v3);
-            DomainManager.Mod.GetSetting(ModIdStr, "tingTing", ref v4);
-            DomainManager.Mod.GetSetting(ModIdStr, "xianTian", ref v5);
+            bool qiCai = false;
+            bool taiHe = false;
+            bool gaoShi = false;
+            bool tingTing = false;
+            bool xianTian = false;
+            DomainManager.Mod.GetSetting(ModIdStr, "qiCai", ref qiCai);
+            DomainManager.Mod.GetSetting(ModIdStr, "taiHe", ref taiHe);
+            DomainManager.Mod.GetSetting(ModIdStr, "gaoShi", ref gaoShi);
+            DomainManager.Mod.GetSetting(ModIdStr, "tingTing", ref tingTing);
+            DomainManager.Mod.GetSetting(ModIdStr, "xianTian", ref xianTian);
             DomainManager.Mod.GetSetting(ModIdStr, "closeFri", ref closeFri_);
             DomainManager.Mod.GetSetting(ModIdStr, "huanYue", ref huanYue_);
             Log("closeFri:" + closeFri_.ToString());
-            //通过v变量与代码中定义的特质组进行绑定
-            if (v1)
+            //通过这些变量与代码中定义的特质组进行绑定
+            if (qiCai)
             {
                 choosedFeatures_[36] = 37;//qc
             }
-            if (v2)
+            if (taiHe)
             {
                 choosedFeatures_[138] = 139;//th
             }
-            if (v3)
+            if (gaoShi)
             {
                 choosedFeatures_[144] = 145;//gs
             }
-            if (v4)
+            if (tingTing)
             {
                 choosedFeatures_[156] = 157;//tt
             }
-            if (v5)
+            if (xianTian)
             {
                 choosedFeatures_[78] = 79;//xt
             }
