@@ -77,31 +77,31 @@ namespace CallaTra
             {
                 //中途补的patch，做法是补了一个调用基本特质生成函数的判断
                 MethodInfo originalProAllGoodFea = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("OfflineCreateProtagonistRandomFeatures"));
-                MethodInfo prefixProAllGoodFea = typeof(Patch).GetMethod("ProAllGoodFea");
+                MethodInfo transpilerProAllGoodFea = typeof(Patch).GetMethod("ProAllGoodFea");
                 HarmonyInstance.Patch(
                     original: originalProAllGoodFea,
                     prefix: null,
                     postfix: null,
-                     transpiler: new HarmonyMethod(prefixProAllGoodFea),
+                     transpiler: new HarmonyMethod(transpilerProAllGoodFea),
                     finalizer: null
                     );
-                MethodInfo originalFunctionXToPatch = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("GenerateRandomBasicFeatures"));
-                MethodInfo prefixM1pro = typeof(Patch).GetMethod("ChangeNum");
+                MethodInfo originalGenerateRandomBasicFeatures = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("GenerateRandomBasicFeatures"));
+                MethodInfo transpilerChangeNum = typeof(Patch).GetMethod("ChangeNum");
                 HarmonyInstance.Patch(
-                    original: originalFunctionXToPatch,
+                    original: originalGenerateRandomBasicFeatures,
                     prefix: null,
                     postfix: null,
-                    transpiler: new HarmonyMethod(prefixM1pro),
+                    transpiler: new HarmonyMethod(transpilerChangeNum),
                     finalizer: null
                     );
             }
             if (huanYue_)
             {
-                MethodInfo originalFunctionXToPatch = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("GenerateRandomBasicFeatures"));
-                MethodInfo prefixM1pro = typeof(Patch).GetMethod("HuanYuePreFix");
+                MethodInfo originalGenerateRandomBasicFeatures = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("GenerateRandomBasicFeatures"));
+                MethodInfo prefixHuanYue = typeof(Patch).GetMethod("HuanYuePreFix");
                 HarmonyInstance.Patch(
-                    original: originalFunctionXToPatch,
-                    prefix: new HarmonyMethod(prefixM1pro),
+                    original: originalGenerateRandomBasicFeatures,
+                    prefix: new HarmonyMethod(prefixHuanYue),
                     postfix: null,
                     transpiler: null,
                     finalizer: null
@@ -110,12 +110,12 @@ namespace CallaTra
             if (choosedFeatures_.Count > 0)
             {
 
-                MethodInfo originalFunctionXToPatch = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("GenerateRandomBasicFeatures"));
-                MethodInfo postfixM1pro = typeof(Patch).GetMethod("AddCustom");
+                MethodInfo originalGenerateRandomBasicFeatures = AccessTools.FirstMethod(typeof(Character), it => it.Name.Contains("GenerateRandomBasicFeatures"));
+                MethodInfo postfixAddCustom = typeof(Patch).GetMethod("AddCustom");
                 HarmonyInstance.Patch(
-                    original: originalFunctionXToPatch,
+                    original: originalGenerateRandomBasicFeatures,
                     prefix: null,
-                    postfix: new HarmonyMethod(postfixM1pro),
+                    postfix: new HarmonyMethod(postfixAddCustom),
                     transpiler: null,
                     finalizer: null
                     );
@@ -165,9 +165,9 @@ namespace CallaTra
                 {
                     return;
                 }
-                foreach (var tmp in choosedFeatures_)
+                foreach (var feature in choosedFeatures_)
                 {
-                    featureGroup2Id[tmp.Key] = tmp.Value;
+                    featureGroup2Id[feature.Key] = feature.Value;
                 }
             }
 
