@@ -129,7 +129,7 @@ namespace CallaTra
             {
                 var insList = instructions.ToList();
                 insList[66].opcode = OpCodes.Ldc_I4_1;//int gender == 1,为了兼容立绘插件
-                return insList.AsEnumerable();
+                return insList;
             }
             public static void HuanYuePreFix(Character __instance, ref bool isProtagonist, ref bool allGoodBasicFeatures)
             {
@@ -176,7 +176,7 @@ namespace CallaTra
                 var insList = instructions.ToList();
                 insList[10].opcode = OpCodes.Ldc_I4_S;
                 insList[10].operand = featureNum_;//特质个数最好别超过5，不然反而导致特质画不下去……设置10，实测可以生成8个，然后游戏崩溃
-                return insList.AsEnumerable();
+                return insList;
             }
         }
     }
